@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class GameSettings : MonoBehaviour 
+{
+	
+	void Start ()
+	{
+		// This limits rendering to 60 frames per second for the whole application.
+		Application.targetFrameRate = 60;
+	}
+	
+	public void SetGameMode(string mode)
+	{
+	}
+	
+	public void SetMissionType(string mode)
+	{	
+	}
+	
+	public void SetMissionId(int id)
+	{
+	}		
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class PlayerStatisticsCounter : MonoBehaviour 
+{
+	void Start()
+	{
+		// Only Championship counts kicks, goals and hits. Each event writes straight to
+		// playersTeam's totals, so playersTeam must be set first.
+		if(GameManager.gameMode == GameMode.Championship)
+		{
+			GameManager.beginStrike.AddListener(new UnityEngine.Events.UnityAction(OnKick));
+			GameManager.onGoal.AddListener(new UnityEngine.Events.UnityAction(OnGoal));
+			GameManager.onScore.AddListener(new UnityEngine.Events.UnityAction(OnHit));
+		}
+	}
+	
+	void OnKick()
+	{
+		Championship.playersTeam.TotalKicks++;
+	}
+	
+	void OnGoal()
+	{
+		Championship.playersTeam.TotalGoals++;
+	}
+	
+	void OnHit()
+	{
+		Championship.playersTeam.TotalHits++;
+	}
+}

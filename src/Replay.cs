@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Replay : MonoBehaviour 
+{
+
+	void Start () {
+	
+	}
+	
+	void StartReplay()
+	{
+		
+	}
+}
