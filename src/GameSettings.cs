@@ -11,6 +11,7 @@ public class GameSettings : MonoBehaviour
 	
 	public void SetGameMode(string mode)
 	{
+		MissionManager.gameMode = (GameMode)System.Enum.Parse(typeof(GameMode), mode);
 	}
 	
 	public void SetMissionType(string mode)
@@ -19,5 +20,6 @@ public class GameSettings : MonoBehaviour
 	
 	public void SetMissionId(int id)
 	{
+		MissionManager.trainingIndex = id;
 	}		
 }

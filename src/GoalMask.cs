@@ -11,6 +11,12 @@ public class GoalMask : MonoBehaviour
 		rt = GetComponent<RectTransform>();
 	}
 	
+	void OnDestroy()
+	{
+		// The event is static, so a reloaded scene must not keep the destroyed mask's check.
+		OutTrigger.OnOutTriggerEnter.RemoveListener(CheckGoal);
+	}
+	
 	void CheckGoal()
 	{
 		Vector3 scale = rt.lossyScale;

@@ -301,6 +301,7 @@ public class MissionManager : MonoBehaviour
         }
         else if (gameMode == GameMode.Training)
         {
+            PrefsManager.MissionComplete(trainingIndex);
             onWinTraining.Invoke();
         }
     }
