@@ -289,7 +289,7 @@ public static class Scenes
         photographer.Add<Photographer>("minPause", 2f, "maxPause", 5f, "width", 10f);
         Build.Object("TvCamera", null, new Vector3(10, 8, 25)).Add<LookAtCenterOfPoints>("first", ball.transform, "second", goal);
         Build.Object("Flag", null, new Vector3(0, 0, 30)).Add<MoveFromTo>("target", Build.Object("FlagEnd", null, new Vector3(0, 0, 34)).transform);
-        Build.Object("Sponsor", hud).Add<ScaleByScreenAspect>("originalAspect", 0.5625f);
+        Build.Object("Sponsor", hud).Add<ScaleByScreenAspect>("originalAspect", 0.75f);
         var ambience = Build.Object("Ambience");
         ambience.Add<AudioScenario>("playOnAwake", true, "loopAfter", 20f, "delaysFromStart", new[] { 0f, 3f },
             "audioPlayers", new[] { Sound("Crowd noise", ambience.transform, 10f), Sound("Drums", ambience.transform, 2f) });

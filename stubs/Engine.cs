@@ -75,9 +75,11 @@ namespace UnityEngine
             return objects.FirstOrDefault(o => o.name == name);
         }
 
-        /// <summary>Forgets every object, asset, scene, pref and timer, for a fresh start.</summary>
+        /// <summary>Ends the program as quitting does (prefs are saved), then forgets every object,
+        /// asset, scene, pref and timer, for a fresh start.</summary>
         public static void Reset()
         {
+            PlayerPrefs.Flush();
             foreach (var go in objects.ToArray()) Kill(go);
             objects.Clear();
             pendingStart.Clear();
@@ -444,7 +446,7 @@ namespace UnityEngine
                 if (GetComponent(require.type) == null) AddComponent(require.type);
             }
             var component = (Component)Activator.CreateInstance(type);
-            Serialized(component);
+            if (component is MonoBehaviour) Serialized(component);
             Attach(component);
             var mb = component as MonoBehaviour;
             if (mb != null && activeInHierarchy && !Engine.building && !asset)

@@ -56,6 +56,27 @@ public class MenuTests
     }
 
     [Fact]
+    public void RestartsReloadTheGameNowOrAfterTheirDelayAndAGoalStillCountsOnce()
+    {
+        Play.Start();
+        Play.ToGame("Balls");
+        Play.Click("PauseButton");
+        Play.Click("RestartButton");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(Play.Shown("MatchPreview"));
+        Play.Click("KickOff");
+        Play.Shoot(wait: 2);
+        Assert.Equal(1, GameManager.Goals);
+
+        Play.Find<Restart>("GameManager").RestartLevel(1f);
+        Play.Wait(0.9f);
+        Assert.False(Play.Shown("MatchPreview"));
+        Play.Wait(0.2f);
+        Assert.True(Play.Shown("MatchPreview"));
+        Assert.Equal("Game", Play.Scene);
+    }
+
+    [Fact]
     public void ShopShowsPricesRefusesUnpaidPurchasesAndReportsRestore()
     {
         Play.Start();
