@@ -37,10 +37,8 @@ namespace UnityEngine
         /// LateUpdate, end of frame, destroys and scene loads.</summary>
         public static void Step()
         {
-            Time.unscaledDeltaTime = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
-            Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
+            Time.deltaTime = Time.timeScale / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
             Time.time += Time.deltaTime;
-            Time.frameCount++;
             RunStarts();
             var frameDelta = Time.deltaTime;
             fixedTime += frameDelta;
@@ -54,9 +52,8 @@ namespace UnityEngine
             Time.deltaTime = frameDelta;
             CallAll("Update");
             RunInvokes();
-            RunCoroutines(false);
+            RunCoroutines();
             CallAll("LateUpdate");
-            RunCoroutines(true);
             Input.touches = new Touch[0];
             FlushDestroys();
             foreach (var load in loads.ToArray()) load.Advance();
@@ -250,13 +247,12 @@ namespace UnityEngine
                     invokes.Remove(invocation);
                     continue;
                 }
-                if (invocation.repeat > 0) invocation.time += invocation.repeat;
-                else invokes.Remove(invocation);
+                invokes.Remove(invocation);
                 Call(invocation.owner, invocation.method);
             }
         }
 
-        private static void RunCoroutines(bool endOfFrame)
+        private static void RunCoroutines()
         {
             foreach (var routine in coroutines.ToArray())
             {
@@ -266,7 +262,7 @@ namespace UnityEngine
                     coroutines.Remove(routine);
                     continue;
                 }
-                if (routine.Ready(endOfFrame)) routine.Resume();
+                if (routine.Ready()) routine.Resume();
             }
         }
 
@@ -308,7 +304,7 @@ namespace UnityEngine
     {
         public MonoBehaviour owner;
         public string method;
-        public float time, repeat;
+        public float time;
     }
 
 #pragma warning disable CS0660, CS0661
@@ -347,44 +343,19 @@ namespace UnityEngine
             go.dontDestroy = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Instantiate(original, null);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return Instantiate(original, new Tuple<Vector3, Quaternion>(position, rotation));
-        }
-
-        private static T Instantiate<T>(T original, Tuple<Vector3, Quaternion> pose) where T : Object
         {
             var source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
             var copy = source.CloneTree(null, map);
             foreach (var pair in map) pair.Value.CopyFieldsFrom(pair.Key, map);
-            copy.transform.SetParent(null, false);
-            if (pose != null)
-            {
-                copy.transform.position = pose.Item1;
-                copy.transform.rotation = pose.Item2;
-            }
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
             Engine.Wake(copy);
             return (T)map[original];
         }
 
         internal virtual void CopyFieldsFrom(Object source, Dictionary<Object, Object> map) { }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            foreach (var go in Engine.objects)
-            {
-                if (!go.activeInHierarchy) continue;
-                var found = go.GetComponent<T>();
-                if (found != null) return found;
-            }
-            return null;
-        }
 
         public override string ToString() { return name; }
     }
@@ -488,24 +459,12 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
 
-        public T GetComponentInChildren<T>()
-        {
-            var own = GetComponent<T>();
-            if (own != null) return own;
-            foreach (var child in transform.children)
-            {
-                var found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return default(T);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return GetComponents<T>().Concat(transform.children.SelectMany(c => c.gameObject.GetComponentsInChildren<T>())).ToArray();
         }
 
-        public T GetComponentInParent<T>()
+        internal T GetComponentInParent<T>()
         {
             for (var t = transform; t != null; t = t.parent)
             {
@@ -568,8 +527,6 @@ namespace UnityEngine
         public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
-        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 
@@ -739,21 +696,9 @@ namespace UnityEngine
             Engine.invokes.Add(new Invocation { owner = this, method = methodName, time = Time.time + time });
         }
 
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Engine.invokes.Add(new Invocation { owner = this, method = methodName, time = Time.time + time, repeat = repeatRate });
-        }
-
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
-
         public void CancelInvoke(string methodName)
         {
             Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.invokes.Any(i => i.owner == this && i.method == methodName);
         }
 
         public Coroutine StartCoroutine(string methodName)
@@ -769,8 +714,6 @@ namespace UnityEngine
             coroutine.Resume();
             return coroutine;
         }
-
-        public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
     }
 
     public class Coroutine
@@ -786,10 +729,8 @@ namespace UnityEngine
             stack.Push(routine);
         }
 
-        internal bool Ready(bool endOfFrame)
+        internal bool Ready()
         {
-            if (waitFor is WaitForEndOfFrame) return endOfFrame;
-            if (endOfFrame) return false;
             var seconds = waitFor as WaitForSeconds;
             if (seconds != null) return Time.time >= seconds.until;
             var operation = waitFor as AsyncOperation;
@@ -835,8 +776,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForEndOfFrame : YieldInstruction { }
-
     public class AsyncOperation : YieldInstruction
     {
         internal string scene;
@@ -864,8 +803,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
-        public static int frameCount { get; internal set; }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
     }
@@ -874,14 +811,11 @@ namespace UnityEngine
     {
         public static int targetFrameRate = -1;
         public static int loadedLevel { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
-        public static string loadedLevelName { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
 
         public static void LoadLevel(int index)
         {
             Engine.pendingLoad = UnityEngine.SceneManagement.SceneManager.builders[index].Key;
         }
-
-        public static void LoadLevel(string name) { UnityEngine.SceneManagement.SceneManager.LoadScene(name); }
     }
 
     public static class Resources
@@ -978,12 +912,6 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             dirty |= values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            values.Clear();
-            dirty = true;
         }
     }
 

@@ -34,7 +34,7 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public bool enabled = true;
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        internal Rigidbody attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody>(); } }
         internal bool Live { get { return enabled && !IsDestroyed && gameObject.activeInHierarchy && !gameObject.asset; } }
         internal abstract bool OverlapsBox(Vector3 center, Vector3 halfExtents, Quaternion rotation);
         internal abstract bool Overlaps(Collider other);

@@ -125,7 +125,6 @@ namespace UnityEngine
 
     public static class Gizmos
     {
-        public static Color color = Color.white;
         public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 }
