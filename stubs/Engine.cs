@@ -719,14 +719,13 @@ namespace UnityEngine
     public class Coroutine
     {
         internal readonly MonoBehaviour owner;
-        private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        private readonly IEnumerator routine;
         private object waitFor;
-        internal bool done;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
         internal bool Ready()
@@ -734,36 +733,19 @@ namespace UnityEngine
             var seconds = waitFor as WaitForSeconds;
             if (seconds != null) return Time.time >= seconds.until;
             var operation = waitFor as AsyncOperation;
-            if (operation != null) return operation.isDone;
-            var inner = waitFor as Coroutine;
-            if (inner != null) return inner.done;
-            return true;
+            return operation == null || operation.isDone;
         }
 
         internal void Resume()
         {
-            while (stack.Count > 0)
+            if (!routine.MoveNext())
             {
-                var routine = stack.Peek();
-                if (!routine.MoveNext())
-                {
-                    stack.Pop();
-                    continue;
-                }
-                var current = routine.Current;
-                var nested = current as IEnumerator;
-                if (nested != null)
-                {
-                    stack.Push(nested);
-                    continue;
-                }
-                var seconds = current as WaitForSeconds;
-                if (seconds != null) seconds.until = Time.time + seconds.seconds;
-                waitFor = current;
+                Engine.coroutines.Remove(this);
                 return;
             }
-            done = true;
-            Engine.coroutines.Remove(this);
+            waitFor = routine.Current;
+            var seconds = waitFor as WaitForSeconds;
+            if (seconds != null) seconds.until = Time.time + seconds.seconds;
         }
     }
 
