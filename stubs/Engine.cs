@@ -371,7 +371,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] types)
         {
@@ -526,7 +525,6 @@ namespace UnityEngine
         internal override bool IsDestroyed { get { return destroyed || gameObject == null || gameObject.destroyed; } }
         public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
 
@@ -610,7 +608,6 @@ namespace UnityEngine
             set { localPosition = parent == null ? value : parent.InverseTransformPoint(value); }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 up { get { return rotation * Vector3.up; } }
 

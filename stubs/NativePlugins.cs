@@ -1,6 +1,6 @@
 // Stand-in for the native share plug-in (VoxelBusters.NativePlugins and its NPBinding entry point).
 // There is no share sheet here: the sheet asked for is recorded and printed (text, whether a
-// screenshot was attached), and the callback gets the result the host set.
+// screenshot was attached).
 using UnityEngine;
 
 namespace VoxelBusters.NativePlugins
@@ -19,16 +19,14 @@ namespace VoxelBusters.NativePlugins
 
     public class Sharing
     {
-        /// <summary>The last sheet shown, and the result the next one ends with.</summary>
+        /// <summary>The last sheet shown.</summary>
         public ShareSheet lastSheet;
-        public eShareResult nextResult = eShareResult.CLOSED;
 
         public void ShowView(ShareSheet sheet, SharingCompletion onCompletion)
         {
             lastSheet = sheet;
             Debug.Log("[share] " + sheet.Text.Replace("\n", " | ") +
                 (sheet.Image != null ? " | screenshot " + sheet.Image.width + "x" + sheet.Image.height : ""));
-            if (onCompletion != null) onCompletion(nextResult);
         }
     }
 

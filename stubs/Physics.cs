@@ -1,14 +1,14 @@
 // Stand-in for the Unity engine's physics (UnityEngine: Rigidbody, Collider, BoxCollider,
-// SphereCollider, Physics, RaycastHit, Collision, ForceMode). Plain: gravity and forces move
-// rigidbodies each fixed step, boxes and spheres report OnTriggerEnter/Exit and OnCollisionEnter when
-// they start or stop overlapping a rigidbody's collider, with no bounce; ray and box queries by layer.
+// SphereCollider, Physics, RaycastHit, ForceMode). Plain: gravity and forces move rigidbodies each
+// fixed step, a trigger box or sphere reports OnTriggerEnter when it starts overlapping a rigidbody's
+// collider or another overlaps it, with no bounce; ray and box queries by layer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration, Impulse }
 
     public class Rigidbody : Component
     {
@@ -25,7 +25,6 @@ namespace UnityEngine
                 case ForceMode.Force: acceleration += force / mass; break;
                 case ForceMode.Acceleration: acceleration += force; break;
                 case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
             }
         }
     }
@@ -136,13 +135,6 @@ namespace UnityEngine
         public Vector3 point;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider.transform; } }
-    }
-
-    public class Collision
-    {
-        public Collider collider;
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public static class Physics
@@ -204,30 +196,19 @@ namespace UnityEngine
                         var pair = Tuple.Create(own, other);
                         if (now.Contains(Tuple.Create(other, own))) continue;
                         now.Add(pair);
-                        if (!contacts.Contains(pair) && !contacts.Contains(Tuple.Create(other, own))) Touch(own, other, true);
+                        if (!contacts.Contains(pair) && !contacts.Contains(Tuple.Create(other, own))) Touch(own, other);
                     }
                 }
-            }
-            foreach (var pair in contacts.Where(p => !now.Contains(p) && !now.Contains(Tuple.Create(p.Item2, p.Item1))).ToList())
-            {
-                if (pair.Item1.Live && pair.Item2.Live) Touch(pair.Item1, pair.Item2, false);
             }
             contacts.Clear();
             contacts.UnionWith(now);
         }
 
-        private static void Touch(Collider a, Collider b, bool enter)
+        private static void Touch(Collider a, Collider b)
         {
-            if (a.isTrigger || b.isTrigger)
-            {
-                Message(a, enter ? "OnTriggerEnter" : "OnTriggerExit", b);
-                Message(b, enter ? "OnTriggerEnter" : "OnTriggerExit", a);
-            }
-            else if (enter)
-            {
-                Message(a, "OnCollisionEnter", new Collision { collider = b });
-                Message(b, "OnCollisionEnter", new Collision { collider = a });
-            }
+            if (!a.isTrigger && !b.isTrigger) return;
+            Message(a, "OnTriggerEnter", b);
+            Message(b, "OnTriggerEnter", a);
         }
 
         private static void Message(Collider to, string method, object arg)

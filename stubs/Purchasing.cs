@@ -8,9 +8,9 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, PaymentDeclined, UserCancelled, Unknown }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { PaymentDeclined }
     public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
 
     public interface IStoreListener
@@ -84,11 +84,10 @@ namespace UnityEngine.Purchasing
     public class ConfigurationBuilder : IGooglePlayConfiguration
     {
         internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
-        internal string publicKey;
 
         public static ConfigurationBuilder Instance(StandardPurchasingModule module) { return new ConfigurationBuilder(); }
         public T Configure<T>() where T : IStoreConfiguration { return (T)(object)this; }
-        public void SetPublicKey(string key) { publicKey = key; }
+        public void SetPublicKey(string key) { }
         public void AddProduct(string id, ProductType type) { products.Add(new ProductDefinition { id = id, type = type }); }
     }
 

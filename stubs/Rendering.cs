@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's camera, animation, rendering and audio components (UnityEngine:
-// Camera, Animator, Renderer, LineRenderer, Material, Texture, Texture2D, Sprite, ParticleSystem,
+// Camera, Animator, LineRenderer, Material, Texture, Texture2D, Sprite, ParticleSystem,
 // AudioClip, AudioSource, Gizmos; UnityEngine.Audio.AudioMixerGroup). The camera projects as a
 // perspective or orthographic camera does; the others only record what the scripts ask of them.
 using System;
@@ -75,17 +75,10 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color = Color.white;
         public Texture mainTexture;
     }
 
-    public class Renderer : Component
-    {
-        public bool enabled = true;
-        public Material material;
-    }
-
-    public class LineRenderer : Renderer
+    public class LineRenderer : Component
     {
         public Color startColor = Color.white, endColor = Color.white;
         public Vector3[] positions = new Vector3[0];
@@ -99,9 +92,6 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class AudioClip : Object
@@ -120,7 +110,6 @@ namespace UnityEngine
         public bool isPlaying { get { return loop ? endTime > float.NegativeInfinity : Time.time < endTime; } }
 
         public void Play() { endTime = Time.time + (clip != null ? clip.length : 0f); }
-        public void Stop() { endTime = float.NegativeInfinity; }
     }
 
     public static class Gizmos

@@ -23,17 +23,6 @@ namespace UnityEngine.Events
         }
     }
 
-    public class UnityEvent<T0>
-    {
-        private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (var listener in listeners.ToArray()) listener(arg0);
-        }
-    }
 }
 
 namespace UnityEngine.UI

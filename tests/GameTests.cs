@@ -284,7 +284,7 @@ public class GameTests
         Assert.NotEqual(before.z, flag.position.z);
         Assert.InRange(flag.position.z, 30f, 34f);
         Assert.Equal("Default", photographer.states[0]);
-        Assert.InRange(photographer.transform.localPosition.z, -5f, 5f);
+        Assert.InRange(System.Math.Abs(photographer.transform.localPosition.z), 0.001f, 5f);
         var tv = Play.Find("TvCamera").transform;
         var midpoint = (Play.Find("Ball").transform.position + Vector3.zero) / 2f;
         Assert.True(Vector3.Angle(tv.forward, midpoint - tv.position) < 5f);
