@@ -56,8 +56,8 @@ public static class Scenes
             Resources.Add("SelectionTeams", team.gameObject);
         }
 
-        // Championship missions for each difficulty; each can be won by goals on target.
-        for (var d = 0; d <= 3; d++)
+        // Championship missions for each difficulty MissionManager can reach; each can be won by goals on target.
+        for (var d = 0; d <= 4; d++)
         {
             AddMission("Missions", "Goals " + d, "difficulty", d, "goals", 2, "balls", 3);
             AddMission("Missions", "Scores " + d, "difficulty", d, "scores", 50, "balls", 3);
@@ -138,15 +138,21 @@ public static class Scenes
 
         var championship = Build.Object("ChampionshipTable").Add<Championship>();
         var panel = championshipPanel.transform;
+        // Stage 5 holds the standings: past the final no match is prepared or offered.
+        void Prepare() { if (Championship.currentStage < 5) championship.PrepareToPlayersMatch(); }
         championship.afterMatch.AddListener(() => championship.StartChampionship(true));
-        championship.afterMatch.AddListener(championship.PrepareToPlayersMatch);
+        championship.afterMatch.AddListener(Prepare);
         championship.afterMatch.AddListener(() => championshipPanel.SetActive(true));
-        Build.Button("StartOriginal", panel, () => championship.StartChampionship(true), championship.PrepareToPlayersMatch);
-        Build.Button("StartRandom", panel, () => championship.StartChampionship(false), championship.PrepareToPlayersMatch);
-        Build.Button("PlayMatch", panel, championship.StartMatch, teamSelection.ChangeFormForChampionship, loader.LoadGame);
-        Build.Button("RestartChampionship", panel, () => championship.Restart(true), championship.PrepareToPlayersMatch);
+        Build.Button("StartOriginal", panel, () => championship.StartChampionship(true), Prepare);
+        Build.Button("StartRandom", panel, () => championship.StartChampionship(false), Prepare);
+        var playMatch = Build.Button("PlayMatch", panel, championship.StartMatch, teamSelection.ChangeFormForChampionship, loader.LoadGame).gameObject;
+        Build.Button("RestartChampionship", panel, () => championship.Restart(true), Prepare);
         Build.Button("DeleteChampionship", panel, Championship.DeleteChampionship);
-        Build.Button("ShareResult", panel, () => share.ShareChampionshipResult(" plays the championship!"));
+        var shareResult = Build.Button("ShareResult", panel, () => share.ShareChampionshipResult(" plays the championship!")).gameObject;
+        // Both are offered once a championship is started or loaded.
+        playMatch.SetActive(false);
+        shareResult.SetActive(false);
+        championship.onStageChanged.AddListener(() => { playMatch.SetActive(Championship.currentStage < 5); shareResult.SetActive(true); });
         Build.Button("CloseChampionship", panel, () => championshipPanel.SetActive(false));
 
         var shop = Build.Ui("Shop", canvas, false);

@@ -12,6 +12,7 @@ public class ChampionshipTests
         var prefs = Play.TempPrefs();
         Play.Start(prefs);
         Play.Click("Championship");
+        Assert.False(Play.Shown("PlayMatch") || Play.Shown("ShareResult"));
         Play.Click("StartOriginal");
         var stage = Table.GetStage();
         Assert.Equal(24, stage.Count);
@@ -23,9 +24,14 @@ public class ChampionshipTests
         Assert.Equal(1, player.TotalChampionships);
 
         var selection = Play.Find<TeamSelection>("TeamSelection");
-        Play.ToGame("PlayMatch");
+        Play.Click("PlayMatch");
+        Assert.Equal(opponent.Difficulty, MissionManager.difficulty);
+        Play.Wait(1);
+        // The preview can raise the difficulty by one, up to 4; such a round starts too.
+        MissionManager.difficulty = 4;
+        Play.Click("KickOff");
         Assert.Equal(GameMode.Championship, MissionManager.gameMode);
-        Assert.Equal(opponent.Difficulty, Mission.current.difficulty);
+        Assert.Equal(4, Mission.current.difficulty);
         Assert.Equal(opponent.tShirt, selection.opponentTShirt.mainTexture);
         Assert.Equal(player.shorts, selection.shorts.mainTexture);
         Championship.lastPlayersMatch = MatchResult.Win;
@@ -44,6 +50,7 @@ public class ChampionshipTests
         Play.Start(prefs);
         Assert.Null(Championship.playersTeam);
         Play.Click("Championship");
+        Assert.False(Play.Shown("PlayMatch") || Play.Shown("ShareResult"));
         Play.Click("StartOriginal");
         Assert.Equal("Albania", Championship.playersTeam.teamName);
         Assert.Equal(nextOpponent.teamName, Championship.opponentTeam.teamName);
@@ -53,14 +60,15 @@ public class ChampionshipTests
     }
 
     [Fact]
-    public void ThePlayerWhoWinsEveryMatchGoesThroughEachStageAndFinishesFirst()
+    public void ThePlayerWhoWinsEveryMatchGoesThroughEachStageAndFinishesFirstOnce()
     {
-        Play.Start();
+        var prefs = Play.TempPrefs();
+        Play.Start(prefs);
         Play.Click("Championship");
         Play.Click("StartRandom");
         var player = Championship.playersTeam;
         var sizes = new System.Collections.Generic.List<int>();
-        while (Championship.currentStage < 5)
+        for (var match = 0; match < 7; match++)
         {
             if (!sizes.Any() || Table.GetStage().Count != sizes.Last()) sizes.Add(Table.GetStage().Count);
             if (Championship.currentStage == 0)
@@ -68,13 +76,31 @@ public class ChampionshipTests
                 var group = Table.GetStage().Skip(player.teamGroup * 4).Take(4).ToList();
                 Assert.Equal(group.OrderByDescending(t => t.scores).Select(t => t.scores), group.Select(t => t.scores));
             }
-            Table.PrepareToPlayersMatch();
-            Table.PlayerWin();
+            Assert.True(Play.Shown("PlayMatch"));
+            PlayedInTheGame(MatchResult.Win);
         }
         Assert.Equal(new[] { 24, 16, 8, 4 }, sizes);
+        Assert.Equal(5, Championship.currentStage);
         Assert.Equal(player, Table.GetStage()[0]);
         Assert.Equal(1, player.Total1stPlaces);
         Assert.Equal(0, player.Total2ndPlaces + player.Total3rdPlaces);
+        Assert.False(Play.Shown("PlayMatch"));
+
+        Play.Start(prefs);
+        Play.Click("Championship");
+        Play.Click("StartOriginal");
+        Assert.Equal(5, Championship.currentStage);
+        Assert.False(Play.Shown("PlayMatch"));
+        Assert.True(Play.Shown("ShareResult"));
+        Assert.Equal(1, Championship.playersTeam.Total1stPlaces);
+    }
+
+    /// <summary>The result the Game scene leaves for the Menu, applied by its afterMatch.</summary>
+    private static void PlayedInTheGame(MatchResult result)
+    {
+        Championship.lastPlayersMatch = result;
+        Play.Find<LevelLoader>("GameSettings").LoadMenu();
+        Play.Wait(1);
     }
 
     [Fact]
@@ -116,10 +142,14 @@ public class ChampionshipTests
         var player = Championship.playersTeam;
         for (var i = 0; i < 3; i++)
         {
-            Table.PrepareToPlayersMatch();
-            Table.PlayerLose();
+            PlayedInTheGame(MatchResult.Lose);
         }
         Assert.Equal(5, Championship.currentStage);
+        Assert.False(Play.Shown("PlayMatch"));
+        var standings = Table.GetStage().ToList();
+        Play.Click("StartOriginal");
+        Assert.Equal(5, Championship.currentStage);
+        Assert.Equal(standings, Table.GetStage());
         Assert.Equal(4, Table.GetStage().Count);
         Assert.DoesNotContain(player, Table.GetStage());
         Assert.Equal(0, player.Total1stPlaces + player.Total2ndPlaces + player.Total3rdPlaces);
