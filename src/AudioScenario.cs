@@ -17,6 +17,7 @@ public class AudioScenario : MonoBehaviour {
 
 	public void Play()
 	{
+		CancelInvoke();
 		if(loopAfter > 0f) {Invoke("Play", loopAfter);}
 		nextAudio = 0;
 		PlayNext();
@@ -27,6 +28,6 @@ public class AudioScenario : MonoBehaviour {
 		audioPlayers[nextAudio].Play();
 		nextAudio++;
 		if(nextAudio<audioPlayers.Length)
-			Invoke("PlayNext",delaysFromStart[nextAudio]);
+			Invoke("PlayNext",delaysFromStart[nextAudio] - delaysFromStart[nextAudio - 1]);
 	}
 }

@@ -161,8 +161,12 @@ public class Championship : MonoBehaviour
         int teamToRemoveIndex
             = allTeams.FindIndex(v => v.Difficulty <= playersTeam.Difficulty);
         
-        // Requires at least one team in allTeams with Difficulty at or below the player's, and its
-        // name must be in originalTeamsList.
+        // When every team is stronger than the player's, the first of the weakest gives way. The
+        // removed team's name must be in originalTeamsList.
+        if (teamToRemoveIndex < 0)
+        {
+            teamToRemoveIndex = allTeams.FindIndex(v => v.Difficulty == allTeams.Min(t => t.Difficulty));
+        }
         int originalTeamIndexToRemove = originalTeamsList.ToList()
             .FindIndex(v => v == allTeams[teamToRemoveIndex].teamName);
 
@@ -491,8 +495,8 @@ public class Championship : MonoBehaviour
             lastPlayersMatch = MatchResult.None;
             
             // lastPlayersMatchStage is the stage of the match just played; a new opponent is
-            // picked here only after a knockout match.
-            if (lastPlayersMatchStage != 0)
+            // picked here only after a knockout match, and none once the standings are reached.
+            if (lastPlayersMatchStage != 0 && currentStage <= finalStage)
             {
                 PrepareToPlayersMatch();
             }

@@ -45,6 +45,13 @@ public class Crowd : MonoBehaviour
         MatchPreview.OnPreviewDisabled += UpdateCrowd;
     }
 
+    private void OnDestroy()
+    {
+        // The events are static, so a reloaded scene must not keep calling the destroyed crowd.
+        PlayerCamera.OnFieldOfViewChanged -= UpdateCrowd;
+        MatchPreview.OnPreviewDisabled -= UpdateCrowd;
+    }
+
     private void ActivateCrowd()
     {
         switch (_currentCrowdState)

@@ -8,6 +8,7 @@ public class GiveOneMoreChance : MonoBehaviour
 		// example, 5 balls gives 3.
 		GameManager.Balls = Mathf.CeilToInt(Mission.current.balls / 2f);
 		GameManager.Time = Mission.current.time / 2f;
+		GameManager.Missed = true;
 		GameManager.startRound.Invoke();
 	}
 }

@@ -14,7 +14,8 @@ public class ShopItem : MonoBehaviour {
 	{
 		get
 		{
-			return UnityIAP.GetProductWithId(id).metadata.localizedPriceString;	
+			Product p = UnityIAP.GetProductWithId(id);
+			return p != null ? p.metadata.localizedPriceString : string.Empty;
 		}
 	}
 

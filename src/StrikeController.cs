@@ -112,6 +112,7 @@ public class StrikeController : MonoBehaviour
                 lastTouchPos = currTouch.position;
 				if (SwipeIsAllowed(lastTouchPos) == false)
 				{
+					swipeStarted = false;
 					return;
 				}
 				swipeStarted = true;

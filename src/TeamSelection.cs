@@ -95,7 +95,7 @@ public class TeamSelection : MonoBehaviour
             string teamName = PlayerPrefs.GetString(teamKey);
             currentTeam = GetTeam(teamName);
         }
-        return containsTeam;
+        return containsTeam && currentTeam != null;
     }
 
     private Team GetTeam (string teamName)

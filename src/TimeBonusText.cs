@@ -15,6 +15,7 @@ public class TimeBonusText : MonoBehaviour
     public void OnTimeBonus (float value)
     {
         timeBonus.text = "+" + value + " sec";
+        CancelInvoke("Clear");
         Invoke("Clear", duration);
     }
 

@@ -391,7 +391,8 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            if (active == value || destroyed) return;
+            if (destroyed) throw new InvalidOperationException("The GameObject '" + name + "' has been destroyed but is still being accessed.");
+            if (active == value) return;
             var was = activeInHierarchy;
             active = value;
             if (transform is RectTransform && !asset) Engine.Report((value ? "[shown] " : "[hidden] ") + name);
@@ -696,6 +697,11 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+        }
+
+        public void CancelInvoke()
+        {
+            Engine.invokes.RemoveAll(i => i.owner == this);
         }
 
         public Coroutine StartCoroutine(string methodName)

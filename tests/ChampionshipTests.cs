@@ -104,6 +104,24 @@ public class ChampionshipTests
     }
 
     [Fact]
+    public void APlayersTeamOutsideTheOriginalGroupsAndWeakerThanAllTakesTheWeakestTeamsPlace()
+    {
+        Play.Start();
+        foreach (var team in Resources.LoadAll<Team>("SelectionTeams")) team.startDifficulty++;
+        Resources.Add("SelectionTeams", new GameObject("Malta").Add<Team>("teamName", "Malta", "shortName", "MLT").gameObject);
+        PlayerPrefs.SetString("PlayerTeam", "Malta");
+        PlayedInTheGame(MatchResult.None);
+        Play.Click("Championship");
+        Play.Click("StartOriginal");
+        var stage = Table.GetStage();
+        Assert.Equal(24, stage.Count);
+        Assert.DoesNotContain(stage, t => t.teamName == "Albania");
+        Assert.Equal("Malta", stage.Single(t => t == Championship.playersTeam).teamName);
+        Assert.Equal(5, Championship.playersTeam.teamGroup);
+        Assert.Equal(5, Championship.opponentTeam.teamGroup);
+    }
+
+    [Fact]
     public void TheSixteenAreTheGroupWinnersRunnersUpAndFourBestThirds()
     {
         Play.Start();

@@ -52,6 +52,9 @@ public class GameTests
         var ball = Play.Find<Rigidbody>("Ball");
         var earlier = StrikeController.lastStrike;
         Program.Swipe(300, 552, 300, 1100);
+        // A swipe let go before the strike length does not let the next touch start away from the ball.
+        Program.Swipe(540, 552, 540, 570, 2);
+        Program.Swipe(540, 600, 540, 1100);
         Play.Wait(1);
         Assert.True(ball.isKinematic);
         Assert.Same(earlier, StrikeController.lastStrike);

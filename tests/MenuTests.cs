@@ -26,6 +26,11 @@ public class MenuTests
 
         Play.Start(prefs);
         Assert.Equal("AUSTRIA", Play.Text("TeamName"));
+
+        // A saved team that is no longer among the teams gives way to the first one.
+        PlayerPrefs.SetString("PlayerTeam", "Yugoslavia");
+        Play.Start(prefs);
+        Assert.Equal("ALBANIA", Play.Text("TeamName"));
     }
 
     [Fact]
