@@ -7,7 +7,7 @@ public class GoalMask : MonoBehaviour
 	void Start ()
 	{
 		// The goal check runs only when something enters an OutTrigger, not every frame.
-		OutTrigger.OnOutTriggerEnter.AddListener(new UnityEngine.Events.UnityAction(CheckGoal));
+		OutTrigger.OnOutTriggerEnter.AddListener(CheckGoal);
 		rt = GetComponent<RectTransform>();
 	}
 	

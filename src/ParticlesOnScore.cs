@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 
 public class ParticlesOnScore : MonoBehaviour
 {
@@ -10,8 +9,8 @@ public class ParticlesOnScore : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		GameManager.onScore.AddListener(new UnityAction(Play));
-		GameManager.startRound.AddListener(new UnityAction(Stop));
+		GameManager.onScore.AddListener(Play);
+		GameManager.startRound.AddListener(Stop);
 	}
 	
 	void Play()

@@ -15,9 +15,9 @@ public class Phrases : MonoBehaviour
 		anim = GetComponent<Animator>();
 		
 		if(showTime == ShowTime.OnScore)
-			GameManager.onScore.AddListener(new UnityEngine.Events.UnityAction(Show));
+			GameManager.onScore.AddListener(Show);
 		else if(showTime == ShowTime.StartRound || showTime == ShowTime.OnceOnStartRound)
-			GameManager.startRound.AddListener(new UnityEngine.Events.UnityAction(Show));	
+			GameManager.startRound.AddListener(Show);	
 	}
 	
 	void Show()
@@ -28,9 +28,9 @@ public class Phrases : MonoBehaviour
 			
 		anim.Play("Default");
 		
-		// Delegates compare equal by target and method. This new instance therefore removes the
-		// listener added in Start.
+		// Delegates compare equal by target and method, so this removes the listener added in
+		// Start.
 		if(showTime == ShowTime.OnceOnStartRound)
-			GameManager.startRound.RemoveListener(new UnityEngine.Events.UnityAction(Show));	
+			GameManager.startRound.RemoveListener(Show);	
 	}	
 }

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Events;
 
 public class PlayerCamera : MonoBehaviour
 {
@@ -35,15 +34,15 @@ public class PlayerCamera : MonoBehaviour
 		localPos = tran.localPosition;
 		rot = tran.localRotation;
 		
-		GameManager.beginStrike.AddListener(new UnityAction(OnStrike));
-		GameManager.startRound.AddListener(new UnityAction(ResetTransform));
+		GameManager.beginStrike.AddListener(OnStrike);
+		GameManager.startRound.AddListener(ResetTransform);
 		
 		// In Training, the end of a game also restores the pose. Other modes only return the
 		// animator to Default.
 		if(MissionManager.gameMode == GameMode.Training)
-			GameManager.endGame.AddListener(new UnityAction(ResetTransform));
+			GameManager.endGame.AddListener(ResetTransform);
 		else
-			GameManager.endGame.AddListener(new UnityAction(ResetAnimation));
+			GameManager.endGame.AddListener(ResetAnimation);
 	}
 
 	void Update()

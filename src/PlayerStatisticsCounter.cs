@@ -8,9 +8,9 @@ public class PlayerStatisticsCounter : MonoBehaviour
 		// playersTeam's totals, so playersTeam must be set first.
 		if(GameManager.gameMode == GameMode.Championship)
 		{
-			GameManager.beginStrike.AddListener(new UnityEngine.Events.UnityAction(OnKick));
-			GameManager.onGoal.AddListener(new UnityEngine.Events.UnityAction(OnGoal));
-			GameManager.onScore.AddListener(new UnityEngine.Events.UnityAction(OnHit));
+			GameManager.beginStrike.AddListener(OnKick);
+			GameManager.onGoal.AddListener(OnGoal);
+			GameManager.onScore.AddListener(OnHit);
 		}
 	}
 	

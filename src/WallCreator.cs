@@ -82,7 +82,7 @@ public class WallCreator : MonoBehaviour
 
         if (wall != null)
         {
-            wallOnField = Instantiate(wall, wallPos, wallRot) as GameObject;
+            wallOnField = Instantiate(wall, wallPos, wallRot);
         }
 
         return true;
