@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
-/// Mission configtration which include completing conditions
+/// Mission configuration which include completing conditions
 /// </summary>
 public class Mission : MonoBehaviour
 {
@@ -28,7 +28,7 @@ public class Mission : MonoBehaviour
     public static UnityEvent onMissionStarted = new UnityEvent();
 
     /// <summary>
-    /// Set this mission for config lesvela from MissionManager
+    /// Set this mission for config levels from MissionManager
     /// </summary>
     public void StartMission()
     {

@@ -139,27 +139,27 @@ public class StrikeController : MonoBehaviour
                     }
                     else //пользователь ещё не притормозил
                     {
-						Vector3 currentMousePos = currTouch.position;
-						CalculateSwipeSpeed (Vector2.Distance (currentMousePos, lastTouchPos));
-						VizualizeSwipeSpeed ();
+						Vector3 currentTouchPos = currTouch.position;
+						CalculateSwipeSpeed (Vector2.Distance (currentTouchPos, lastTouchPos));
+						VisualizeSwipeSpeed ();
 						//проверка фазы движения
 						if (currTouch.phase == TouchPhase.Moved)
 						{ //добавление точки в массив для отрисовки свайпа и запись этой точки в lastTouchPos
-							swipePositions.Add (currentMousePos);
-							lastTouchPos = currentMousePos;
+							swipePositions.Add (currentTouchPos);
+							lastTouchPos = currentTouchPos;
 						}
 					}
 				}
 				else
 				{
-					Vector3 currentMousePos = currTouch.position;
-					CalculateSwipeSpeed (Vector2.Distance (currentMousePos, lastTouchPos));
-					VizualizeSwipeSpeed ();
+					Vector3 currentTouchPos = currTouch.position;
+					CalculateSwipeSpeed (Vector2.Distance (currentTouchPos, lastTouchPos));
+					VisualizeSwipeSpeed ();
 					//проверка фазы движения
 					if (currTouch.phase == TouchPhase.Moved)
 					{ //добавление точки в массив для отрисовки свайпа и запись этой точки в lastTouchPos
-						swipePositions.Add (currentMousePos);
-						lastTouchPos = currentMousePos;
+						swipePositions.Add (currentTouchPos);
+						lastTouchPos = currentTouchPos;
 					}
 				}
 			}
@@ -216,7 +216,7 @@ public class StrikeController : MonoBehaviour
 		}
 	}
 
-	void VizualizeSwipeSpeed () //визуализация можности удара
+	void VisualizeSwipeSpeed () //визуализация можности удара
 	{//определение цвета отрисовки очередного смещения курсора...
 		// Color.Lerp clamps its factor to 0..1, so speeds outside the range show the end colours.
 		Color colors = Color.Lerp (slowSwipe, fastSwipe, (swipeSpeed - minSwipeSpeed) / (maxSwipeSpeed - minSwipeSpeed));
@@ -230,22 +230,22 @@ public class StrikeController : MonoBehaviour
 		// last point if none is. This reads the start of the swipe, so a late curve does not
 		// change the aim.
 		Vector2 startPoint = swipePositions [0];
-		Vector2 secondPat = new Vector2 ();
+		Vector2 secondPoint = new Vector2 ();
 		bool hasPoint = false;
 		for (int i = 0; i < swipePositions.Count; i++)
 		{
 			if (Vector2.Distance (startPoint, swipePositions [i]) > strikeLength)
 			{
 				hasPoint = true;
-				secondPat = swipePositions [i];
+				secondPoint = swipePositions [i];
 				break;
 			}
 		}
 		if (!hasPoint)
 		{
-			secondPat = swipePositions [swipePositions.Count - 1];
+			secondPoint = swipePositions [swipePositions.Count - 1];
 		}
-		if (CalculateDirection (startPoint, secondPat, out direction))
+		if (CalculateDirection (startPoint, secondPoint, out direction))
 		{
 			return true;
 		}
@@ -286,28 +286,28 @@ public class StrikeController : MonoBehaviour
 	/// </summary>
 	void GetSpinForce (out float force, out Quaternion angle)
 	{
-		Vector2 startPoint = swipePositions [0], secondPat = new Vector2 ();
+		Vector2 startPoint = swipePositions [0], secondPoint = new Vector2 ();
 		bool hasPoint = false;
 		for (int i = 0; i < swipePositions.Count; i++)
 		{
 			if (Vector2.Distance (startPoint, swipePositions [i]) > strikeLength)
 			{
 				hasPoint = true;
-				secondPat = swipePositions [i];
+				secondPoint = swipePositions [i];
 				break;
 			}
 		}
 		if (!hasPoint)
 		{
-			secondPat = swipePositions [swipePositions.Count - 1];
+			secondPoint = swipePositions [swipePositions.Count - 1];
 		}
-		Vector2 forwardSwipeDirection = (secondPat - startPoint);
+		Vector2 forwardSwipeDirection = (secondPoint - startPoint);
 		startPoint = new Vector2 ();
-		secondPat = swipePositions [swipePositions.Count - 1];
+		secondPoint = swipePositions [swipePositions.Count - 1];
 		hasPoint = false;
 		for (int i = (swipePositions.Count - 1); i >= 0; i--)
 		{
-			if (Vector2.Distance (secondPat, swipePositions [i]) > strikeLength)
+			if (Vector2.Distance (secondPoint, swipePositions [i]) > strikeLength)
 			{
 				hasPoint = true;
 				startPoint = swipePositions [i];
@@ -318,7 +318,7 @@ public class StrikeController : MonoBehaviour
 		{
 			startPoint = swipePositions [swipePositions.Count - 2];
 		}
-		Vector2 backwardSwipeDirection = (secondPat - startPoint);
+		Vector2 backwardSwipeDirection = (secondPoint - startPoint);
 		float turnAngle = Quaternion.FromToRotation (forwardSwipeDirection, backwardSwipeDirection).eulerAngles.z;
 		angle = turnAngle > 180 ? Quaternion.Euler (0, 90, 0) : Quaternion.Euler (0, -90, 0);
 		force = 0;
@@ -394,8 +394,7 @@ public class StrikeController : MonoBehaviour
 		swipeStarted = false;
 		resetPos.Reset ();
 		anim.SetFloat  ("Speed", 0);
-		string anim_name = strikeAnims [Random.Range (0, strikeAnims.Length)];
-		anim.Play (anim_name);
+		anim.Play (strikeAnims [Random.Range (0, strikeAnims.Length)]);
 	}
 
 	public void SetPosition (Transform target)

@@ -92,8 +92,8 @@ public class Team : MonoBehaviour, IComparable<Team>
     
     public int Total2ndPlaces
     {
-        get { return PlayerPrefs.GetInt(Total2dnPlacesKey); }
-        set { PlayerPrefs.SetInt(Total2dnPlacesKey, value); }
+        get { return PlayerPrefs.GetInt(Total2ndPlacesKey); }
+        set { PlayerPrefs.SetInt(Total2ndPlacesKey, value); }
     }
     
     public int Total3rdPlaces
@@ -130,7 +130,7 @@ public class Team : MonoBehaviour, IComparable<Team>
         get { return teamName + "Total1stPlaces"; }
     }
     
-    private string Total2dnPlacesKey
+    private string Total2ndPlacesKey
     {
         get { return teamName + "Total2ndPlaces"; }
     }
