@@ -372,12 +372,12 @@ public class Championship : MonoBehaviour
     {
         // In groups every team must have played its three group games; in knockout stages, one
         // game.
-        int gamesCountTreshold = currentStage == 0 ? 3 : 1;
+        int gamesCountThreshold = currentStage == 0 ? 3 : 1;
         bool move = true;
         
         foreach (var team in stageTeams)
         {
-            if (team.games < gamesCountTreshold)
+            if (team.games < gamesCountThreshold)
             {
                 move = false;
                 break;
@@ -518,7 +518,7 @@ public class Championship : MonoBehaviour
             result = firstTeam.Difficulty < secondTeam.Difficulty ? MatchResult.Lose : MatchResult.Draw;
         }
 
-        return (MatchResult) ((int) result == firstTeam.Difficulty ? firstTeam.Difficulty : (int) result);
+        return result;
     }
 
     /// <summary>
@@ -575,7 +575,7 @@ public class Championship : MonoBehaviour
     /// </summary>
     private void SimulateToTheEnd()
     {
-        while (currentStage <= 4)
+        while (currentStage <= finalStage)
         {
             var teams = SimulateToTeamMatch(stageTeams[stageTeams.Count - 1]);
             SimulateMatch(teams[0], teams[1], GetPartlyRandomMatchResult(teams[0], teams[1]));
@@ -605,7 +605,7 @@ public class Championship : MonoBehaviour
         stageTeams = new List<Team>();
 
         // Stage 1 reads groups of four from stage 0; later stages read pairs.
-        int groupSize = currentStage == 1 ? 4 : 2;
+        int groupSize = currentStage == 1 ? teamsInGroup : 2;
         for (int i = 0; i < groups.Count / groupSize; i++)
         {
             int groupIndex = i * groupSize;
@@ -875,7 +875,7 @@ public class Championship : MonoBehaviour
                     }
                 }
 
-                var randomIndex = UnityEngine.Random.Range(0, teams.Count);
+                var randomIndex = Random.Range(0, teams.Count);
                 
                 teams[randomIndex].ResetValues();
                 teams[randomIndex].teamGroup = i;

@@ -145,7 +145,7 @@ public class MissionManager : MonoBehaviour
             }
             missionsInDifficulty.Add(newMission);
         }
-        missionsInDifficulty[UnityEngine.Random.Range(0, missionsInDifficulty.Count)].StartMission();//включаем случайный префаб в missionsInDifficulty
+        missionsInDifficulty[Random.Range(0, missionsInDifficulty.Count)].StartMission();//включаем случайный префаб в missionsInDifficulty
         SetUpUI();
         // Removed after the first real round so the same mission stays active across rounds.
         if (!preview)
@@ -370,9 +370,9 @@ public class MissionManager : MonoBehaviour
             // In Training, prefab names must be integers from 0 up to the prefab count minus one,
             // and they index this array. Non-numeric names leave null slots, and a number out of
             // range throws.
-            if(gameMode == GameMode.Training && int.TryParse(prefabs[i].name, out int iIndex))
+            if(gameMode == GameMode.Training && int.TryParse(prefabs[i].name, out int missionIndex))
             {
-                missions[iIndex] = mission; //если режим Training массив состоит из префабов, с именами = номерам 0, 1, 2... в соответствии с массивом [trainingTargetsHolder.childCount] в Unity Editor
+                missions[missionIndex] = mission; //если режим Training массив состоит из префабов, с именами = номерам 0, 1, 2... в соответствии с массивом [trainingTargetsHolder.childCount] в Unity Editor
             }
             else if(gameMode != GameMode.Training)
             {
