@@ -91,8 +91,6 @@ public class GoalkeeperController : MonoBehaviour
     {
         if (other.CompareTag("Ball"))
         {
-            Vector3 goalkeeperPositionBeforeCatch = _goalkeeperTransform.position;
-
             _ballTransform = other.transform;
             _ballRigidbody = other.GetComponent<Rigidbody>();
 
@@ -106,7 +104,6 @@ public class GoalkeeperController : MonoBehaviour
             RaycastHit info;
             if (Physics.Raycast(currentBallPosition, planarVelocity, out info, 100f, LayerMask.GetMask("GoalkeeperPlane")))
             {
-                float angle = Quaternion.FromToRotation(_goalkeeperTransform.up, info.point - goalkeeperPositionBeforeCatch).eulerAngles.x;
                 // World z is taken as the keeper's sideways axis. A negative offset plays the
                 // mirrored dive, so one set of animations covers both sides; e.g. z offset -1.2
                 // gives Mirror on and distance 1.2.

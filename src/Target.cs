@@ -72,7 +72,6 @@ public class Target : MonoBehaviour
 	{
 		Vector3 scale = rt.lossyScale;
 		
-		float halfWidth = rt.rect.width * scale.x / 2f;
 		float halfDepth = rt.rect.width * scale.x / 2f;
 		float halfHeight = rt.rect.height * scale.y / 2f;
 		
